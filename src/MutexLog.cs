@@ -105,7 +105,8 @@ namespace PDFTimestampTypeA
 						AccessControlType.Allow);
 					var security = new MutexSecurity();
 					security.AddAccessRule(rule);
-					mutex.SetAccessControl(security);
+					// Windows以外（Mono）ではアクセス制御を設定できないため、既定のまま使う。
+					try { mutex.SetAccessControl(security); } catch (PlatformNotSupportedException) { }
 				}
 				
 				return mutex;

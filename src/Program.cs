@@ -423,7 +423,7 @@ class Program
 
         // The command-line mode is mapped onto the client's ProcessMode; any mode other than
         // LTVExtend creates.
-        client.Mode = cmdArgs.ProcessMode == ProcessModes.LTVExtend ? ProcessMode.LTVExtend : ProcessMode.LTVCreate;
+        client.Mode = cmdArgs.ProcessMode == ProcessModes.LTVExtend ? ProcessMode.Extend : ProcessMode.Create;
         client.RequestTimeout = ReadRegistryRequestTimeout();
         client.RequestRetryCountMax = ReadRegistryRequestRetryCountMax();
 
