@@ -14,24 +14,24 @@ namespace PDFTimestampTypeA.Interop
     {
         public const int ASDTST_RESULT_SUCCESS = 1;                         //処理が正常に終了
 
-        public const int ASDTST_E_INTERNAL = 1001;                          //処理に失敗
-        public const int ASDTST_E_INVALID_ARG = 1002;                       //不正な引数
-        public const int ASDTST_E_NOT_ENOUGH_BUF = 1003;                    //バッファ長不足
-        public const int ASDTST_E_TOO_LONG_ARG_STRING = 1004;               //引数の文字列長が規定長超過
-        public const int ASDTST_E_UNEXPECTED = 1005;                        //予期しない異常
-        public const int ASDTST_E_OUT_OF_MEMORY = 1006;                     //メモリ不足
-        public const int ASDTST_E_INVALID_POINTER = 1007;                   //不正なポインタ
-        public const int ASDTST_E_INVALID_STRUCT_SIZE = 1008;               //不正な構造体サイズ
+        public const int ASDTST_E_INTERNAL = 1011;                          //処理に失敗
+        public const int ASDTST_E_INVALID_ARG = 1012;                       //不正な引数
+        public const int ASDTST_E_NOT_ENOUGH_BUF = 1013;                    //バッファ長不足
+        public const int ASDTST_E_TOO_LONG_ARG_STRING = 1014;               //引数の文字列長が規定長超過
+        public const int ASDTST_E_UNEXPECTED = 1015;                        //予期しない異常
+        public const int ASDTST_E_OUT_OF_MEMORY = 1016;                     //メモリ不足
+        public const int ASDTST_E_INVALID_POINTER = 1017;                   //不正なポインタ
+        public const int ASDTST_E_INVALID_STRUCT_SIZE = 1018;               //不正な構造体サイズ
 
         public const int ASDTST_E_CAN_NOT_OPEN_FILE = 1101;                 //ファイルを開けない
         public const int ASDTST_E_FILE_READ = 1102;                         //ファイル読み込み異常
         public const int ASDTST_E_TMPFILE = 1103;                           //一時ファイル作成失敗
         public const int ASDTST_E_CAN_NOT_OPEN_READ_ONLY = 1104;            //読み取り専用属性
 
-        public const int ASDTST_E_INVALID_ADDRESS = 1201;                   //サーバーアドレスが不正
-        public const int ASDTST_E_PROXY_AUTH = 1202;                        //プロキシ認証エラー
-        public const int ASDTST_E_PROXY_AUTH_CANCELED = 1203;               //プロキシ認証キャンセル
-        public const int ASDTST_E_SERVER_AUTH = 1204;                       //ユーザー認証エラー
+        public const int ASDTST_E_INVALID_ADDRESS = 1211;                   //サーバーアドレスが不正
+        public const int ASDTST_E_PROXY_AUTH = 1212;                        //プロキシ認証エラー
+        public const int ASDTST_E_PROXY_AUTH_CANCELED = 1213;               //プロキシ認証キャンセル
+        public const int ASDTST_E_SERVER_AUTH = 1214;                       //ユーザー認証エラー
 
         public const int ASDTST_E_INVALID_LICENSE_HANDLE = 1301;            //不正なライセンスファイルオブジェクト
         public const int ASDTST_E_LICENSE_PASSWORD_INCORRECT = 1302;        //ライセンスファイルパスワード誤り
@@ -98,14 +98,14 @@ namespace PDFTimestampTypeA.Interop
         public const int ASDTST_E_PDF_THIS_VERSION_TIMESTAMP_FOUND = 3007;  //未サポートのバージョンのタイムスタンプ
         public const int ASDTST_E_PDF_THIS_ALG_TIMESTAMP_FOUND = 3008;      //未サポートの署名アルゴリズム
 
-        public const int ASDTST_E_INVALID_PDF_DOC_HANDLE = 3050;            //不正なドキュメントハンドル
-        public const int ASDTST_E_PDF_SHARING_VIOLATION = 3051;             //共有違反
+        public const int ASDTST_E_INVALID_PDF_DOC_HANDLE = 3060;            //不正なドキュメントハンドル
+        public const int ASDTST_E_PDF_SHARING_VIOLATION = 3061;             //共有違反
         public const int ASDTST_E_PDF_OUTPUT_FILE_ALREADY_EXISTS = 3052;    //出力ファイルが既に存在
-        public const int ASDTST_E_PDF_INVALID_NETWORK_ACCESS_MODE = 3053;   //不正なファイルアクセスモード
-        public const int ASDTST_E_PDF_OUTPUT_BUFFER_IS_SMALL = 3054;        //出力ファイル用のメモリ不足
-        public const int ASDTST_E_PDF_INVALID_NETWORK_OUTPUT_TO_FILE = 3055; //出力用ドキュメントハンドル使用済み
-        public const int ASDTST_E_PDF_CREATE_TEMP_FILE = 3056;              //一時ファイル作成失敗
-        public const int ASDTST_E_PDF_DELETE_TEMP_FILE = 3057;              //一時ファイル削除失敗
+        public const int ASDTST_E_PDF_INVALID_NETWORK_ACCESS_MODE = 3063;   //不正なファイルアクセスモード
+        public const int ASDTST_E_PDF_OUTPUT_BUFFER_IS_SMALL = 3064;        //出力ファイル用のメモリ不足
+        public const int ASDTST_E_PDF_INVALID_NETWORK_OUTPUT_TO_FILE = 3065; //出力用ドキュメントハンドル使用済み
+        public const int ASDTST_E_PDF_CREATE_TEMP_FILE = 3066;              //一時ファイル作成失敗
+        public const int ASDTST_E_PDF_DELETE_TEMP_FILE = 3067;              //一時ファイル削除失敗
 
         public const int ASDTST_V_GENERATION_TIME_NOT_OK_TS = 3201;         //有効期間より過去のタイムスタンプあり
         public const int ASDTST_V_GENERATION_TIME_NOT_OK_ATS = 3202;        //有効期間より未来のタイムスタンプあり
