@@ -14,6 +14,7 @@ namespace PDFTimestampTypeA.Tests
     public class TokenJobTests
     {
         private const int ErrServerAuth = 1214;
+        private const int CommTimeExceeded = 10;
         private const int CommConnectionRefused = 12;
 
         private readonly ProgramFixture _f;
@@ -106,6 +107,27 @@ namespace PDFTimestampTypeA.Tests
             Assert.Equal(9, _f.Run("-an", "-url", refused, "-login", ProgramFixture.User, "-pass", ProgramFixture.Password, "-f", _data, "-tst", Path.Combine(_dir, "out.tst")));
             // Each retry would first wait ten seconds.
             Assert.True(watch.Elapsed < TimeSpan.FromSeconds(8), watch.Elapsed.ToString());
+        }
+
+        [Fact]
+        public void ANTimeout_EndsARequestTheServerLeavesUnanswered()
+        {
+            _f.SetRegistry(("ANRetry", 0), ("ANTimeout", 1));
+            var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                string url = $"http://127.0.0.1:{((System.Net.IPEndPoint)silent.LocalEndpoint).Port}/";
+                var watch = Stopwatch.StartNew();
+
+                Assert.Equal(ProgramFixture.Exit(-CommTimeExceeded),
+                    _f.Run("-an", "-url", url, "-login", ProgramFixture.User, "-pass", ProgramFixture.Password, "-f", _data, "-tst", Path.Combine(_dir, "out.tst"), "-asdtserr"));
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(8), watch.Elapsed.ToString());
+            }
+            finally
+            {
+                silent.Stop();
+            }
         }
 
         [Fact]

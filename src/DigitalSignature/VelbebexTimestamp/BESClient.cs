@@ -191,7 +191,7 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
                 var commParams = new ASDTSTCommParams
                 {
                     address = TimestampServerURL,
-                    comm_timeout = 15,
+                    comm_timeout = (uint)RequestTimeout,
                 };
                 // certReq and nonceReq are both 1 on every request, and the same request and
                 // response structs are reused unchanged across all retry attempts.
