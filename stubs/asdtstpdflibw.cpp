@@ -196,15 +196,11 @@ int open_input(const Doc &doc, const ASDTSTPDFPasswordEx2 *pw, std::unique_ptr<Q
                 return r;
             continue;
         }
-        if (!q->isEncrypted() || q->ownerPasswordMatched()) {
+        if (!q->isEncrypted() || q->ownerPasswordMatched() || q->allowModifyOther()) {
             out = std::move(q);
             return ASDTST_RESULT_SUCCESS;
         }
-        rc = q->allowModifyOther() ? ASDTST_RESULT_SUCCESS : ASDTST_E_PDF_OWNER_PASSWORD;
-        if (rc == ASDTST_RESULT_SUCCESS) {
-            out = std::move(q);
-            return rc;
-        }
+        rc = ASDTST_E_PDF_OWNER_PASSWORD;
     }
     return rc;
 }
