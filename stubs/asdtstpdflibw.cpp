@@ -357,6 +357,16 @@ int stamp(const Request &r)
     return file.good() ? ASDTST_RESULT_SUCCESS : ASDTST_E_CAN_NOT_OPEN_FILE;
 }
 
+/* What both timestamp calls check first; the out handle is not used and is set to 0. */
+int check_call(int mode, const void *params, int *handle)
+{
+    if (handle)
+        *handle = 0;
+    if (!params)
+        return ASDTST_E_INVALID_POINTER;
+    return mode == GENERATION_NORMAL ? ASDTST_RESULT_SUCCESS : ASDTST_E_INVALID_ARG;
+}
+
 } // namespace
 
 extern "C" {
@@ -383,12 +393,9 @@ int ASDTSTPDFCreateTimeStampEx4(int mode, ASDTSTPDFCreationParamsEx4 *params, in
                                 void *reserved)
 {
     (void)reserved;
-    if (handle)
-        *handle = 0;
-    if (!params)
-        return ASDTST_E_INVALID_POINTER;
-    if (mode != GENERATION_NORMAL)
-        return ASDTST_E_INVALID_ARG;
+    int rc = check_call(mode, params, handle);
+    if (rc != ASDTST_RESULT_SUCCESS)
+        return rc;
     return stamp({params->commtype, params->license, &params->comm, &params->input_file,
                   &params->output_file, &params->timezone, &params->imprint});
 }
@@ -397,12 +404,9 @@ int ASDTSTPDFCreateLTVTimeStampEx2(int mode, ASDTSTPDFLTVCreationParamsEx *param
                                    void *reserved)
 {
     (void)reserved;
-    if (handle)
-        *handle = 0;
-    if (!params)
-        return ASDTST_E_INVALID_POINTER;
-    if (mode != GENERATION_NORMAL)
-        return ASDTST_E_INVALID_ARG;
+    int rc = check_call(mode, params, handle);
+    if (rc != ASDTST_RESULT_SUCCESS)
+        return rc;
     return stamp({params->commtype, params->license, &params->comm, &params->input_file,
                   &params->output_file, nullptr, nullptr});
 }

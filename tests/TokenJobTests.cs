@@ -35,9 +35,12 @@ namespace PDFTimestampTypeA.Tests
             File.WriteAllText(_data, "data to stamp " + Guid.NewGuid());
         }
 
-        private string[] Token(string login, string password, string tst, params string[] more)
+        private string[] Token(string login, string password, string tst, params string[] more) =>
+            TokenFrom(_f.Url, login, password, tst, more);
+
+        private string[] TokenFrom(string url, string login, string password, string tst, params string[] more)
         {
-            var args = new List<string> { "-an", "-url", _f.Url, "-login", login, "-pass", password, "-f", _data, "-tst", tst };
+            var args = new List<string> { "-an", "-url", url, "-login", login, "-pass", password, "-f", _data, "-tst", tst };
             args.AddRange(more);
             return args.ToArray();
         }
@@ -95,7 +98,7 @@ namespace PDFTimestampTypeA.Tests
             Assert.Equal(ProgramFixture.Exit(-ErrServerAuth), _f.Run(Token(ProgramFixture.User, "wrong", tst, "-asdtserr")));
             Assert.Equal(9, _f.Run(Token(ProgramFixture.User, "wrong", tst)));
             Assert.Equal(ProgramFixture.Exit(-CommConnectionRefused),
-                _f.Run("-an", "-url", refused, "-login", ProgramFixture.User, "-pass", ProgramFixture.Password, "-f", _data, "-tst", tst, "-asdtserr"));
+                _f.Run(TokenFrom(refused, ProgramFixture.User, ProgramFixture.Password, tst, "-asdtserr")));
         }
 
         [Fact]
@@ -104,7 +107,7 @@ namespace PDFTimestampTypeA.Tests
             string refused = $"http://127.0.0.1:{ProgramFixture.FreePort()}/";
             var watch = Stopwatch.StartNew();
 
-            Assert.Equal(9, _f.Run("-an", "-url", refused, "-login", ProgramFixture.User, "-pass", ProgramFixture.Password, "-f", _data, "-tst", Path.Combine(_dir, "out.tst")));
+            Assert.Equal(9, _f.Run(TokenFrom(refused, ProgramFixture.User, ProgramFixture.Password, Path.Combine(_dir, "out.tst"))));
             // Each retry would first wait ten seconds.
             Assert.True(watch.Elapsed < TimeSpan.FromSeconds(8), watch.Elapsed.ToString());
         }
@@ -121,7 +124,7 @@ namespace PDFTimestampTypeA.Tests
                 var watch = Stopwatch.StartNew();
 
                 Assert.Equal(ProgramFixture.Exit(-CommTimeExceeded),
-                    _f.Run("-an", "-url", url, "-login", ProgramFixture.User, "-pass", ProgramFixture.Password, "-f", _data, "-tst", Path.Combine(_dir, "out.tst"), "-asdtserr"));
+                    _f.Run(TokenFrom(url, ProgramFixture.User, ProgramFixture.Password, Path.Combine(_dir, "out.tst"), "-asdtserr")));
                 Assert.True(watch.Elapsed < TimeSpan.FromSeconds(8), watch.Elapsed.ToString());
             }
             finally
