@@ -64,6 +64,11 @@ namespace PDFTimestampTypeA.Tests
             Assert.Equal(0, _f.Run(Token(ProgramFixture.User, ProgramFixture.Password, tst)));
             _f.AssertTokenVerifies(_data, tst);
             Assert.Contains("Hash Algorithm: sha256", ProgramFixture.Command("openssl", "ts", "-reply", "-in", tst, "-token_in", "-text"));
+
+            // A token that can't be written is a failure, not a success with no file.
+            string unwritable = Path.Combine(_dir, "missing", "out.tst");
+            Assert.Equal(ProgramFixture.Exit(20100), _f.Run(Token(ProgramFixture.User, ProgramFixture.Password, unwritable)));
+            Assert.False(File.Exists(unwritable));
         }
 
         [Fact]

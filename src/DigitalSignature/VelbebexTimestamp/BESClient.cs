@@ -335,8 +335,11 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
                     if (sigTSResult != AsdtstResult.ASDTST_RESULT_SUCCESS)
                         return sigTSResult;
                     // This runs only on success, while the response still holds the token buffer
-                    // inside the using block.
-                    GetTSTokenBytes(response.Struct.token, outputTimestampTokenPath);
+                    // inside the using block. An empty token or a failed copy or write gives null.
+                    if (GetTSTokenBytes(response.Struct.token, outputTimestampTokenPath) == null)
+                    {
+                        throw new OutputFileOpenException($"タイムスタンプトークンを出力できませんでした。({outputTimestampTokenPath})");
+                    }
                 }
             }
 
@@ -424,7 +427,8 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
                 }
                 catch
                 {
-                    //出力失敗時はバイナリそのものを返す
+                    //出力失敗時はnullを返す
+                    return null;
                 }
                 return result;
             }

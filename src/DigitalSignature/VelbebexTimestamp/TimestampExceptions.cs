@@ -136,7 +136,7 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
     {
         /// <summary>
         /// Sign reports a null or malformed output path with ArgumentNullException or
-        /// ArgumentException, not with this type.
+        /// ArgumentException, and uses this type when the token can't be written to the path.
         /// </summary>
         public override int ErrorCode => AsdtstErrorCode.OUTPUT_FILE_OPEN_ERROR;
         
