@@ -34,19 +34,19 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
         /// パスワードのハンドルを生成
         /// </summary>
         /// <remarks>
-        /// string型をASCII(バイト)化しバッファへコピー、PDFPasswordの文字列長はstring型の文字数
+        /// string型をASCII(バイト)化しバッファへコピー、PDFPasswordの文字列長はstring型の文字数(最大127)
         /// </remarks>
         public static PdfPasswordHandle Create(string ownerPassword, string userPassword)
         {
-            // Each length is the string's character count, and a null password gives length 0 and
-            // an all-zero buffer. For example, "abc" gives length 3 and a 127-byte buffer starting
-            // with bytes 61 62 63 followed by zeros.
+            // Each length is the string's character count, at most the 127 bytes the buffer keeps,
+            // and a null password gives length 0 and an all-zero buffer. For example, "abc" gives
+            // length 3 and a 127-byte buffer starting with bytes 61 62 63 followed by zeros.
             var password = new ASDTSTPDFPasswordEx2
             {
                 owner_password = PasswordToBytes(ownerPassword),
-                owner_password_len = (uint)(ownerPassword?.Length ?? 0),
+                owner_password_len = (uint)Math.Min(ownerPassword?.Length ?? 0, 127),
                 user_password = PasswordToBytes(userPassword),
-                user_password_len = (uint)(userPassword?.Length ?? 0),
+                user_password_len = (uint)Math.Min(userPassword?.Length ?? 0, 127),
             };
 
             IntPtr handle = IntPtr.Zero;
@@ -76,9 +76,9 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
         {
             var password = _password;
             password.owner_password = PasswordToBytes(ownerPassword);
-            password.owner_password_len = (uint)(ownerPassword?.Length ?? 0);
+            password.owner_password_len = (uint)Math.Min(ownerPassword?.Length ?? 0, 127);
             password.user_password = PasswordToBytes(userPassword);
-            password.user_password_len = (uint)(userPassword?.Length ?? 0);
+            password.user_password_len = (uint)Math.Min(userPassword?.Length ?? 0, 127);
             // The structure is edited as a local and stored back. The unmanaged block is then
             // rewritten in place, so Handle does not change.
             _password = password;
