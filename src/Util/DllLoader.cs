@@ -176,8 +176,8 @@ namespace PDFTimestampTypeA.Util
                         // elements are not probed.
                         if (GetProcAddress(hModule, methodName) == IntPtr.Zero)
                         {
-                            FreeLibrary(hModule);
                             var lastError = Marshal.GetLastWin32Error();
+                            FreeLibrary(hModule);
                             throw new MissingMethodException(string.Format("関数が見つかりません。 (Win32Error={0}, path={1}, methodName={2})", lastError, dllPath, methodName));
                         }
                     }
