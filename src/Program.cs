@@ -185,7 +185,7 @@ class Program
                         if (cmdArgs.UseVelbebexLibraryErrorCode)
                         {
                             // アマノ付属ライブラリのエラーコードを負数で返す。
-                            if (result == 1)
+                            if (result == AsdtstResult.ASDTST_RESULT_SUCCESS)
                             {
                                 exitCode = 0;
                             }
@@ -360,7 +360,7 @@ class Program
 
         // Only failures are logged, and the log line includes the communication error when it is
         // nonzero.
-        if (result != 1)
+        if (result != AsdtstResult.ASDTST_RESULT_SUCCESS)
         {
             _logger.Error(BuildErrorLogMessage(processName, result, lastCommError), null);
         }
@@ -484,12 +484,12 @@ class Program
         // The two codes that GetRerunCode maps to ERR_CANT_EXTEND_VALIDITY_PRIOD and
         // ERR_EXIST_OF_TIMESTAMPS_CANT_EXTEND are logged as warnings, but they still produce the
         // nonzero exit codes 11 and 12.
-        if (result != 1)
+        if (result != AsdtstResult.ASDTST_RESULT_SUCCESS)
         {
             string message = BuildErrorLogMessage(processName, result, lastCommError);
 
             // 延長できない状態での処理は警告扱いにする。
-            if (result == 3002 || result == 3003)
+            if (result == AsdtstResult.ASDTST_W_EXTEND_PARTIALLY_SKIPPED || result == AsdtstResult.ASDTST_W_EXTEND_SKIPPED)
             {
                 _logger.Warning(message);
             }
@@ -539,7 +539,7 @@ class Program
         TimestampTokenClient client = new TimestampTokenClient();
         result = client.Extract(inputPdfPath, outputPath);
 
-        if (result != 1)
+        if (result != AsdtstResult.ASDTST_RESULT_SUCCESS)
         {
             string message = ErrorMessage.GetErrorMessage(result);
             // This log format differs from BuildErrorLogMessage: label, raw code and text
@@ -557,34 +557,34 @@ class Program
         // ERR_TIMESTAMP_PASSWORD_USER (6), and any unlisted code becomes ERR_OTHER (9).
         switch (result)
         {
-            case 1:
+            case AsdtstResult.ASDTST_RESULT_SUCCESS:
                 return (int)AppErrorCodes.OK;
-            case 1101:
-            case 20000:
-            case 20100:
-            case 20200:
+            case AsdtstResult.ASDTST_E_CAN_NOT_OPEN_FILE:
+            case AsdtstErrorCode.INPUT_FILE_OPEN_ERROR:
+            case AsdtstErrorCode.OUTPUT_FILE_OPEN_ERROR:
+            case AsdtstErrorCode.HASH_CREATE_ERROR:
                 return (int)AppErrorCodes.ERR_TIMESTAMP_FILE_INPUT_OPEN;
             case 3131:
                 return (int)AppErrorCodes.ERR_TIMESTAMP_PAGE_EXIST;
             case 3132:
                 return (int)AppErrorCodes.ERR_TIMESTAMP_PAGE_OVER;
-            case 3453:
-            case 20500:
+            case AsdtstResult.ASDTST_E_PDF_USER_PASSWORD:
+            case AsdtstErrorCode.PASSWORD_SET_ERROR:
                 return (int)AppErrorCodes.ERR_TIMESTAMP_PASSWORD_USER;
-            case 3454:
+            case AsdtstResult.ASDTST_E_PDF_OWNER_PASSWORD:
                 return (int)AppErrorCodes.ERR_TIMESTAMP_PASSWORD_OWNER;
-            case 3052:
+            case AsdtstResult.ASDTST_E_PDF_OUTPUT_FILE_ALREADY_EXISTS:
                 return (int)AppErrorCodes.ERR_TIMESTAMP_OVERWRITE_EXIST;
             case 3155:
                 return (int)AppErrorCodes.ERR_CERT_VALIDATION;
-            case 3002:
+            case AsdtstResult.ASDTST_W_EXTEND_PARTIALLY_SKIPPED:
                 return (int)AppErrorCodes.ERR_CANT_EXTEND_VALIDITY_PRIOD;
-            case 3003:
+            case AsdtstResult.ASDTST_W_EXTEND_SKIPPED:
                 return (int)AppErrorCodes.ERR_EXIST_OF_TIMESTAMPS_CANT_EXTEND;
             case 3401:
-            case 3450:
-            case 3451:
-            case 3452:
+            case AsdtstResult.ASDTST_E_PDF_NOT_SUPPORT_SECURITY:
+            case AsdtstResult.ASDTST_E_PDF_NOT_SUPPORT_SECURITY_REVISION:
+            case AsdtstResult.ASDTST_E_PDF_NOT_SUPPORT_SECURITY_KEY_LENGTH:
                 return (int)AppErrorCodes.ERR_SECURITY_UNSUPPORTED;
             default:
                 return (int)AppErrorCodes.ERR_OTHER;

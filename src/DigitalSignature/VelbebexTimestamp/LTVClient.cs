@@ -357,7 +357,7 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
                             // Reports this failure by return value, not by exception, and tries no
                             // further password rows. The enclosing using blocks still end on this
                             // return.
-                            return 20100;
+                            return AsdtstErrorCode.OUTPUT_FILE_OPEN_ERROR;
                         }
                         _logger.Information("open output file.");
                         using (outputPDFHandle)

@@ -47,7 +47,7 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
                 ref inputParams, ref headNode);
             // Only code 1 yields a wrapper; otherwise tsList is null and the native code is
             // returned for the caller to report.
-            if (code == 1)
+            if (code == AsdtstResult.ASDTST_RESULT_SUCCESS)
             {
                 tsList = new TSList(headNode);
                 return code;

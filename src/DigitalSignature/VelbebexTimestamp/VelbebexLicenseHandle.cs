@@ -43,7 +43,7 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
             byte[] passwordBytes = Encoding.UTF8.GetBytes(password);
             IntPtr handle;
             var code = AsdtstDllNative.ASDTSTLoadLicenseFile(path, passwordBytes, passwordBytes.Length, out handle);
-            if (code == 1)
+            if (code == AsdtstResult.ASDTST_RESULT_SUCCESS)
             {
                 velbebexLicense = new VelbebexLicenseHandle(handle);
                 return code;

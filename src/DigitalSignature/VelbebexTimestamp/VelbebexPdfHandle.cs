@@ -57,7 +57,7 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
             var code = AsdtstpdflibwDllNative.ASDTSTPDFDocOpenFile(path, (uint)access, out handle);
             // Only 1 counts as success; any other code leaves velbebexPdf null, so callers must check
             // the returned code before using the wrapper.
-            if (code == 1)
+            if (code == AsdtstResult.ASDTST_RESULT_SUCCESS)
             {
                 velbebexPdf = new VelbebexPdfHandle(handle);
                 return code;
