@@ -324,8 +324,7 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
                         if ((requestIndex < RequestRetryCountMax) && IsRetry(sigTSResult))
                         {
                             Thread.Sleep(RetryWaitMillisec);
-                            var retryLog = "Sign: retry";
-                            _logger.Information(retryLog);
+                            _logger.Information("Sign: retry");
                             continue;
                         }
                         break;

@@ -500,8 +500,7 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
                     }
                     // 対象のエラーが返却された場合はパスワードリストの次行を試行する
                     passwordIndex++;
-                    var message = $"password next.";
-                    _logger.Information(message);
+                    _logger.Information("password next.");
                 }
                 while (passManager.MoveNextPassword());
             }

@@ -100,14 +100,14 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
             // string is empty. The domain is always empty and the dialog parent is zero.
             return new ASDTSTUProxy
             {
-                type = config != null && config.UseProxy ? (int)E_PROXY.PROXY_CUSTOM : (int)E_PROXY.PROXY_NO,
-                address = config != null && config.UseProxy ? config.Address : "",
+                type = config.UseProxy ? (int)E_PROXY.PROXY_CUSTOM : (int)E_PROXY.PROXY_NO,
+                address = config.UseProxy ? config.Address : "",
                 proxy_user = new ASDTSTUProxyUser
                 {
                     use_proxy_dialog = 0, /*FALSE*/
                     domain = "",
-                    user = config != null && config.UseProxy ? config.Username : "",
-                    password = config != null && config.UseProxy ? config.Password : "",
+                    user = config.UseProxy ? config.Username : "",
+                    password = config.UseProxy ? config.Password : "",
                 },
                 proxy_dialog_parent = System.IntPtr.Zero
             };

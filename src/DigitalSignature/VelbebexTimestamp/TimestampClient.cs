@@ -160,7 +160,7 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
 
             // Any absolute URI passes whatever its scheme. The original string is stored rather
             // than the parsed Uri, and Sign copies it into a native field of 256 characters.
-            if (!Uri.TryCreate(timestampServerUrl, UriKind.Absolute, out Uri validURI))
+            if (!Uri.TryCreate(timestampServerUrl, UriKind.Absolute, out _))
             {
                 throw new ArgumentException($"タイムスタンプサーバURLをURI形式に変換できません(" + timestampServerUrl + ")。", nameof(timestampServerUrl));
             }

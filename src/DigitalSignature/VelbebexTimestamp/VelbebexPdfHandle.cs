@@ -30,9 +30,7 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
         /// </summary>
         public static int GetInputHandle(string path, out VelbebexPdfHandle velbebexPdf)
         {
-            var access = E_FILE_ACCESS_MODE.READ;
-
-            return OpenFile(path, access, out velbebexPdf);
+            return OpenFile(path, E_FILE_ACCESS_MODE.READ, out velbebexPdf);
         }
 
         /// <summary>
