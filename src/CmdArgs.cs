@@ -101,7 +101,7 @@ namespace PDFTimestampTypeA
         // パスワードファイルのパス。
         // BES署名とLTV作成のみ対応。
         // デフォルトはexeのある場所にファイル名を固定したものにする。
-        public string PassworFilePath { get; private set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, PasswordFileNameDefault);    // デフォルト値設定。
+        public string PasswordFilePath { get; private set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, PasswordFileNameDefault);    // デフォルト値設定。
 
         // 文書用の署名となるか。
         // ISO32000-1の12.8.1で定められた、付箋用の署名と文書用の署名を分ける。
@@ -427,7 +427,7 @@ namespace PDFTimestampTypeA
                         {
                             if (keyValuePairs.TryGetValue(key, out string value))
                             {
-                                instance.PassworFilePath = value;
+                                instance.PasswordFilePath = value;
                             }
                             break;
                         }

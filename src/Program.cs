@@ -3,7 +3,7 @@
  * the arguments, applies the log settings and registers the three native DLLs with their interop
  * classes. It then dispatches on the process mode to SignAsBES, SignAsLTV or
  * ExtractTimestampToken. Each of those builds a client, copies settings from CmdArgs and the
- * registry, and returns the library result, where 1 means success. GetRerunCode, or the
+ * registry, and returns the library result, where 1 means success. GetReturnCode, or the
  * negated-code rule for -asdtserr, maps that result to the exit code. Exceptions also end in exit
  * codes, and on failure the finally block can write a Shift_JIS message file before old logs are
  * pruned.
@@ -202,7 +202,7 @@ class Program
                         {
                             // Without -asdtserr, BES results go through the same table as the
                             // other modes.
-                            exitCode = GetRerunCode(result);
+                            exitCode = GetReturnCode(result);
                         }
                         break;
                     }
@@ -211,11 +211,11 @@ class Program
                 case ProcessModes.LTVCreate:
                 case ProcessModes.LTVExtend:
                     result = SignAsLTV(cmdArgs);
-                    exitCode = GetRerunCode(result);
+                    exitCode = GetReturnCode(result);
                     break;
                 case ProcessModes.ExtractTimestampToken:
                     result = ExtractTimestampToken(cmdArgs);
-                    exitCode = GetRerunCode(result);
+                    exitCode = GetReturnCode(result);
                     break;
                 // Any ProcessModes value not handled here exits with ERR_OTHER (9) and leaves
                 // result at 0.
@@ -226,7 +226,7 @@ class Program
         }
         catch (TimestampException ex)
         {
-            // A TimestampException supplies the exit code directly and bypasses GetRerunCode. The
+            // A TimestampException supplies the exit code directly and bypasses GetReturnCode. The
             // log line is that code, its standard message, and the exception text in parentheses
             // when that text is present.
             result = ex.ErrorCode;
@@ -443,9 +443,9 @@ class Program
         // The password list is passed only when the file exists. If neither the default file
         // beside the executable nor the file named by -pwlist exists, the list is skipped without
         // an error.
-        if (File.Exists(cmdArgs.PassworFilePath))
+        if (File.Exists(cmdArgs.PasswordFilePath))
         {
-            client.PasswordListFilePath = cmdArgs.PassworFilePath;
+            client.PasswordListFilePath = cmdArgs.PasswordFilePath;
         }
 
         // A document timestamp gets no ImprintConfig at all, so -type, -page, -x, -y, -date and
@@ -481,7 +481,7 @@ class Program
         result = client.Sign(inputPdfPath, outputPdfPath, overwriteOutput);
         int lastCommError = client.LastCommError;
 
-        // The two codes that GetRerunCode maps to ERR_CANT_EXTEND_VALIDITY_PRIOD and
+        // The two codes that GetReturnCode maps to ERR_CANT_EXTEND_VALIDITY_PRIOD and
         // ERR_EXIST_OF_TIMESTAMPS_CANT_EXTEND are logged as warnings, but they still produce the
         // nonzero exit codes 11 and 12.
         if (result != AsdtstResult.ASDTST_RESULT_SUCCESS)
@@ -551,7 +551,7 @@ class Program
     }
 
     // ライブラリの処理結果を、アプリケーションの終了コードに変換する。
-    private static int GetRerunCode(int result)
+    private static int GetReturnCode(int result)
     {
         // Library results are grouped into AppErrorCodes. For example, 20500 and 3453 both become
         // ERR_TIMESTAMP_PASSWORD_USER (6), and any unlisted code becomes ERR_OTHER (9).

@@ -139,11 +139,11 @@ namespace PDFTimestampTypeA.Logging
             if (string.IsNullOrEmpty(LogDirectory))
             {
                 // デフォルトは、実行ファイルのフォルダにログフォルダを作成
-                string executingDir = Assembly.GetExecutingAssembly().Location;
+                string executingFilePath = Assembly.GetExecutingAssembly().Location;
                 // Assembly.Location is the full path of the executing assembly file, so the
                 // default is a "log" folder beside it. The static property is overwritten, so
                 // TryDeleteOldLogFiles sees the same folder afterwards.
-                LogDirectory = Path.Combine(Path.GetDirectoryName(executingDir), "log");
+                LogDirectory = Path.Combine(Path.GetDirectoryName(executingFilePath), "log");
             }
             // CreateDirectory also creates any missing parent folders.
             if (!Directory.Exists(LogDirectory))

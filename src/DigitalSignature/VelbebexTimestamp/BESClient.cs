@@ -228,15 +228,15 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
                         //ライセンスファイル
                         case Authentication.LicenseFile:
                             //ライセンスファイルからロード
-                            var loadLiceseResult = VelbebexLicenseHandle.LoadLicenseFile(this.LicenseFilePath, this.LicenseFilePassword, out velbebexLicenseHandle);
-                            AsdtstErrorCodesUtil.TryToStringParse(loadLiceseResult, out var loadLiceseResultstr);
-                            var loadLiceseResultString = $"{nameof(VelbebexLicenseHandle.LoadLicenseFile)}: return {loadLiceseResultstr}";
-                            _logger.Information(loadLiceseResultString);
+                            var loadLicenseResult = VelbebexLicenseHandle.LoadLicenseFile(this.LicenseFilePath, this.LicenseFilePassword, out velbebexLicenseHandle);
+                            AsdtstErrorCodesUtil.TryToStringParse(loadLicenseResult, out var loadLicenseResultstr);
+                            var loadLicenseResultString = $"{nameof(VelbebexLicenseHandle.LoadLicenseFile)}: return {loadLicenseResultstr}";
+                            _logger.Information(loadLicenseResultString);
                             // A failed load throws at once, so the out handle reaches the Disposer
                             // only on success.
-                            if (loadLiceseResult != AsdtstResult.ASDTST_RESULT_SUCCESS)
+                            if (loadLicenseResult != AsdtstResult.ASDTST_RESULT_SUCCESS)
                             {
-                                throw new LicenseFileLoadException($"ライセンスファイルの設定に失敗しました。{loadLiceseResultString}");
+                                throw new LicenseFileLoadException($"ライセンスファイルの設定に失敗しました。{loadLicenseResultString}");
                             }
                             disposer.Add(velbebexLicenseHandle);
                             _logger.Information("load license file.");

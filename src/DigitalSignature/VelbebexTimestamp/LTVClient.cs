@@ -263,11 +263,11 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
                 switch (this.Authentication)
                 {
                     case Authentication.LicenseFile:
-                        var lisenceFileName = LicenseFilePath;
+                        var licenseFileName = LicenseFilePath;
                         var licensePassword = LicenseFilePassword;
                         // The base setters already checked that the path exists and the password
                         // is not empty, so a failure here comes from the native loader itself.
-                        int licenseReturnNum = VelbebexLicenseHandle.LoadLicenseFile(lisenceFileName, licensePassword, out license);
+                        int licenseReturnNum = VelbebexLicenseHandle.LoadLicenseFile(licenseFileName, licensePassword, out license);
                         AsdtstErrorCodesUtil.TryToStringParse(licenseReturnNum, out string licenseErrorCode);
                         var licenseReturnValueName = $"method LoadLicenseFile return {licenseErrorCode}";
 

@@ -40,7 +40,7 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
             {
                 // The file is streamed through the hash, so a large PDF is not read into memory
                 // all at once.
-                var fileBytes = ComputeFileHash(filePath, algorithmName);
+                var fileHash = ComputeFileHash(filePath, algorithmName);
 
                 // For example, "SHA256" maps to 2.16.840.1.101.3.4.2.1; a name CryptoConfig does
                 // not know gives null.
@@ -50,11 +50,11 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
                 {
                     hashAlgorithmOid = algorithmOID,
                     hashedMessage = new byte[128],
-                    hashedMessageLen = (uint)fileBytes.Length,
+                    hashedMessageLen = (uint)fileHash.Length,
                 };
                 // A SHA-256 digest fills the first 32 bytes and gives hashedMessageLen 32.
                 // Standard digests up to SHA-512's 64 bytes fit within the 128-byte buffer.
-                fileBytes.CopyTo(hash.hashedMessage, 0);
+                fileHash.CopyTo(hash.hashedMessage, 0);
 
                 handle = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(ASDTSTHashEx)));
                 Marshal.StructureToPtr(hash, handle, false);

@@ -106,17 +106,17 @@ namespace PDFTimestampTypeA.DigitalSignature.VelbebexTimestamp
                 d.Add(tsList);
                 _logger.Information("get timestamp list.");
                 #endregion
-                var strNode2 = tsList.HeadNode; // 先頭ノード
+                var headNode = tsList.HeadNode; // 先頭ノード
                 // buf_len is unsigned, so <= 0 means zero. A head with no successor and no token
                 // data means the PDF has no stamp, and 1 is returned without creating the output
                 // file.
-                if (strNode2.next == IntPtr.Zero && strNode2.token.buf_len <= 0)
+                if (headNode.next == IntPtr.Zero && headNode.token.buf_len <= 0)
                 {
                     _logger.Information("head token nothing.");
                     return (int)AsdtstErrorCodes.ASDTST_NOERROR;
                 }
 
-                ASDTSTPDFTimeStampListEx lastNode = strNode2;
+                ASDTSTPDFTimeStampListEx lastNode = headNode;
                 // Each step copies the next native node into a managed struct. A three-node list
                 // takes two copies and stops at the node whose next is zero.
                 while (lastNode.next != IntPtr.Zero)
